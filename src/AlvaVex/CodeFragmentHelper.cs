@@ -354,9 +354,9 @@ namespace AlvaVex
                     htmlBuilder.AppendLine($@"                        <div style=""grid-column: 1 / -1;"">");
                     htmlBuilder.AppendLine($@"                            <span class=""meta-label"">Tags:</span>");
                     htmlBuilder.AppendLine($@"                            <div class=""tags"">");
-                    // Commas separate tags; empty pieces are dropped and each piece is trimmed, so
-                    // "ui, drag,,tiles" gives three tags: ui, drag and tiles.
-                    foreach (var tag in fragment.Tags.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                    // Semicolons separate tags; empty pieces are dropped and each piece is trimmed,
+                    // so "ui; drag;;tiles" gives three tags: ui, drag and tiles.
+                    foreach (var tag in fragment.Tags.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         string escapedTag = System.Security.SecurityElement.Escape(tag.Trim());
                         htmlBuilder.AppendLine($@"                                <span class=""tag"">{escapedTag}</span>");
