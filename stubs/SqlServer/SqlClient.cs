@@ -18,18 +18,18 @@ namespace System.Data.SqlClient
     {
         private SqliteConnection _sqlite;
 
-        internal TSqlInterpreter Interpreter { get; private set; }
+        private readonly string _connectionString;
 
-        public string ConnectionString { get; set; }
+        internal TSqlInterpreter Interpreter { get; private set; }
 
         public SqlConnection(string connectionString)
         {
-            ConnectionString = connectionString;
+            _connectionString = connectionString;
         }
 
         public void Open()
         {
-            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(ConnectionString);
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(_connectionString);
             string ordner = InstanzOrdner(builder.DataSource);
 
             if (!Directory.Exists(ordner))
@@ -55,16 +55,11 @@ namespace System.Data.SqlClient
             Interpreter = new TSqlInterpreter(_sqlite, ordner);
         }
 
-        public void Close()
+        public void Dispose()
         {
             _sqlite?.Dispose();
             _sqlite = null;
             Interpreter = null;
-        }
-
-        public void Dispose()
-        {
-            Close();
         }
 
         internal static string DatenbankDatei(string ordner, string datenbank)
@@ -126,16 +121,16 @@ namespace System.Data.SqlClient
                 string wert = teil.Substring(gleich + 1).Trim();
                 switch (schluessel)
                 {
-                    case "data source": case "server": case "address":
+                    case "data source":
                         DataSource = wert;
                         break;
-                    case "initial catalog": case "database":
+                    case "initial catalog":
                         InitialCatalog = wert;
                         break;
-                    case "integrated security": case "trusted_connection":
-                        IntegratedSecurity = wert.Equals("true", StringComparison.OrdinalIgnoreCase) || wert.Equals("sspi", StringComparison.OrdinalIgnoreCase);
+                    case "integrated security":
+                        IntegratedSecurity = wert.Equals("true", StringComparison.OrdinalIgnoreCase);
                         break;
-                    case "connect timeout": case "connection timeout": case "timeout":
+                    case "connect timeout":
                         ConnectTimeout = int.Parse(wert);
                         break;
                     default:
@@ -156,15 +151,16 @@ namespace System.Data.SqlClient
 
     public sealed class SqlCommand : IDisposable
     {
-        public string CommandText { get; set; }
-        public SqlConnection Connection { get; set; }
+        private readonly string _commandText;
+        private readonly SqlConnection _connection;
+
         public int CommandTimeout { get; set; } = 30;
         public SqlParameterCollection Parameters { get; } = new SqlParameterCollection();
 
         public SqlCommand(string commandText, SqlConnection connection)
         {
-            CommandText = commandText;
-            Connection = connection;
+            _commandText = commandText;
+            _connection = connection;
         }
 
         public int ExecuteNonQuery()
@@ -186,22 +182,17 @@ namespace System.Data.SqlClient
 
         private TSqlInterpreter.Lauf Ausfuehren()
         {
-            if (Connection?.Interpreter == null)
+            if (_connection?.Interpreter == null)
             {
                 throw new InvalidOperationException("ExecuteNonQuery requires an open and available Connection.");
             }
 
             // The command's parameters are the batch's first variables.
-            Dictionary<string, object> variablen = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-            foreach (SqlParameter parameter in Parameters)
-            {
-                string name = parameter.ParameterName.StartsWith("@") ? parameter.ParameterName : "@" + parameter.ParameterName;
-                variablen[name] = parameter.Value ?? DBNull.Value;
-            }
+            Dictionary<string, object> variablen = new Dictionary<string, object>(Parameters.Werte, StringComparer.OrdinalIgnoreCase);
 
             try
             {
-                return Connection.Interpreter.FuehreAus(CommandText, variablen);
+                return _connection.Interpreter.FuehreAus(_commandText, variablen);
             }
             catch (SqliteException ex)
             {
@@ -214,26 +205,13 @@ namespace System.Data.SqlClient
         }
     }
 
-    public sealed class SqlParameter
+    public sealed class SqlParameterCollection
     {
-        public string ParameterName { get; set; }
-        public object Value { get; set; }
-    }
+        internal Dictionary<string, object> Werte { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-    public sealed class SqlParameterCollection : IEnumerable
-    {
-        private readonly List<SqlParameter> _parameter = new List<SqlParameter>();
-
-        public SqlParameter AddWithValue(string parameterName, object value)
+        public void AddWithValue(string parameterName, object value)
         {
-            SqlParameter parameter = new SqlParameter { ParameterName = parameterName, Value = value };
-            _parameter.Add(parameter);
-            return parameter;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return _parameter.GetEnumerator();
+            Werte[parameterName.StartsWith("@") ? parameterName : "@" + parameterName] = value ?? DBNull.Value;
         }
     }
 
@@ -275,23 +253,20 @@ namespace System.Data.SqlClient
     public sealed class SqlException : Exception
     {
         public SqlErrorCollection Errors { get; }
-        public int Number => Errors[0].Number;
 
         internal SqlException(int nummer, string meldung) : base(meldung)
         {
-            Errors = new SqlErrorCollection(new SqlError(nummer, meldung));
+            Errors = new SqlErrorCollection(new SqlError(nummer));
         }
     }
 
     public sealed class SqlError
     {
         public int Number { get; }
-        public string Message { get; }
 
-        internal SqlError(int nummer, string meldung)
+        internal SqlError(int nummer)
         {
             Number = nummer;
-            Message = meldung;
         }
     }
 
@@ -303,9 +278,6 @@ namespace System.Data.SqlClient
         {
             _fehler = new List<SqlError>(fehler);
         }
-
-        public int Count => _fehler.Count;
-        public SqlError this[int index] => _fehler[index];
 
         public IEnumerator GetEnumerator()
         {
