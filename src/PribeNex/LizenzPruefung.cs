@@ -44,8 +44,11 @@ namespace PribeNex
 
                     // Only the names of the check's own states count; numbers or registration
                     // states are no licence state.
-                    if (antwort.Length == 0 || !Enum.IsDefined(typeof(LizenzDialogModus), antwort[0].Trim())
-                        || (LizenzDialogModus)Enum.Parse(typeof(LizenzDialogModus), antwort[0].Trim()) > LizenzDialogModus.FreieLizenzAbgelaufen)
+                    string zustand = antwort.Length > 0 ? antwort[0].Trim() : string.Empty;
+                    LizenzDialogModus modus = Enum.IsDefined(typeof(LizenzDialogModus), zustand)
+                        ? (LizenzDialogModus)Enum.Parse(typeof(LizenzDialogModus), zustand)
+                        : LizenzDialogModus.ServerFehler;
+                    if (modus > LizenzDialogModus.FreieLizenzAbgelaufen)
                     {
                         return Fehler("Der Lizenzserver hat eine unbekannte Antwort gegeben.");
                     }
@@ -53,7 +56,7 @@ namespace PribeNex
                     DateTime gueltigBis;
                     return new LizenzErgebnis
                     {
-                        DialogModus = (LizenzDialogModus)Enum.Parse(typeof(LizenzDialogModus), antwort[0].Trim()),
+                        DialogModus = modus,
                         GueltigBis = antwort.Length > 1 && DateTime.TryParseExact(antwort[1].Trim(), "yyyy-MM-dd",
                             CultureInfo.InvariantCulture, DateTimeStyles.None, out gueltigBis) ? gueltigBis : (DateTime?)null
                     };
