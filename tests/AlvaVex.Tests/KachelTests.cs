@@ -2,6 +2,7 @@
  * Job 11: the fragment tile on a form that holds it: title and tooltip, the drag threshold, and
  * the colour stored per category in the settings.
  */
+using System;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -45,22 +46,22 @@ namespace AlvaVex.Tests
         [Fact]
         public void FarbeAendern_BleibtJeKategorieGespeichert()
         {
-            Properties.Settings.Default["SQL ServerColor"] = Color.Red;
-            Properties.Settings.Default.Save();
+            Properties.Settings.Default["C#Color"] = Color.Red;
 
             using (var form = new Form())
             using (var dialoge = new ModaleDialoge(ModaleDialoge.Antwort(DialogResult.OK)))
             {
-                var kachel = new CodeFragmentControl { Title = "Abfrage", Category = "SQL Server" };
+                var kachel = new CodeFragmentControl { Title = "Abfrage", Category = "SQL Server", CategoryColor = Color.Red };
                 form.Controls.Add(kachel);
                 form.Show();
                 kachel.ContextMenuStrip.Items[0].PerformClick();
                 Assert.Single(dialoge.Titel);
-
-                // Reload reads the saved file again, as the next start does.
-                Properties.Settings.Default.Reload();
                 Assert.NotEqual(Color.Red.ToArgb(), kachel.CategoryColor.ToArgb());
-                Assert.Equal(kachel.CategoryColor.ToArgb(), ((Color)Properties.Settings.Default["SQL ServerColor"]).ToArgb());
+
+                // A new settings object reads the saved file, as the next start does.
+                var naechsterStart = (Properties.Settings)Activator.CreateInstance(typeof(Properties.Settings), true);
+                Assert.Equal(Color.Red.ToArgb(), ((Color)naechsterStart["C#Color"]).ToArgb());
+                Assert.Equal(kachel.CategoryColor.ToArgb(), ((Color)naechsterStart["SQL ServerColor"]).ToArgb());
             }
         }
     }
