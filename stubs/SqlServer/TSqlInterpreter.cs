@@ -7,8 +7,8 @@
  * and OBJECT_ID become SQLite expressions, and + between text operands becomes ||. Variables are
  * bound as SQLite parameters. CREATE TABLE turns IDENTITY into a trigger, text columns compare
  * without case as under SQL Server's default collation, and the schema "sys" (objects, databases)
- * is an attached in-memory catalogue filled before each statement. Procedures are kept in the
- * database file in the table __prozeduren.
+ * is an attached in-memory catalogue filled before each statement that reads it. Procedures are
+ * kept in the database file in the table __prozeduren.
  */
 using System.Collections.Generic;
 using System.Globalization;
@@ -419,13 +419,13 @@ namespace System.Data.SqlClient
 
             switch (typ)
             {
-                case "INT": case "SMALLINT": case "TINYINT":
+                case "INT":
                     return Convert.ToInt32(wert, CultureInfo.InvariantCulture);
                 case "BIGINT":
                     return Convert.ToInt64(wert, CultureInfo.InvariantCulture);
                 case "BIT":
                     return Convert.ToBoolean(wert, CultureInfo.InvariantCulture);
-                case "DATETIME": case "DATETIME2": case "DATE":
+                case "DATETIME":
                     return Convert.ToDateTime(wert, CultureInfo.InvariantCulture);
             }
 
@@ -772,13 +772,14 @@ namespace System.Data.SqlClient
         }
 
         /// <summary>
-        /// Creates a SQLite command with the batch variables it names as parameters, after
-        /// filling the sys catalogue with the current tables, procedures and databases.
+        /// Creates a SQLite command with the batch variables it names as parameters; a statement
+        /// that reads the sys catalogue first gets it filled with the current tables, procedures
+        /// and databases.
         /// </summary>
         private SqliteCommand Sqlite(string sql, Bereich bereich)
         {
             SqliteCommand befehl = _sqlite.CreateCommand();
-            if (bereich != null)
+            if (bereich != null && Regex.IsMatch(sql, @"\bsys\s*\.", RegexOptions.IgnoreCase))
             {
                 befehl.CommandText = "DELETE FROM sys.objects; DELETE FROM sys.databases; "
                     + "INSERT INTO sys.objects SELECT rowid, name, 'U' FROM main.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite%' AND name NOT LIKE '\\_\\_%' ESCAPE '\\'; "
@@ -794,7 +795,10 @@ namespace System.Data.SqlClient
                     befehl.ExecuteNonQuery();
                     befehl.Parameters.Clear();
                 }
+            }
 
+            if (bereich != null)
+            {
                 foreach (string name in Regex.Matches(sql, @"@[\w@#$]+").Cast<Match>().Select(m => m.Value).Distinct())
                 {
                     object wert;
