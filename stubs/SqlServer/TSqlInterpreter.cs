@@ -217,6 +217,20 @@ namespace System.Data.SqlClient
             return teile;
         }
 
+        /// <summary>The first token in [von, bis) outside parentheses that fits, or bis.</summary>
+        private static int AusserhalbVonKlammern(List<Token> t, int von, int bis, Func<Token, bool> passt)
+        {
+            int tiefe = 0;
+            for (int i = von; i < bis; i++)
+            {
+                if (tiefe == 0 && passt(t[i])) return i;
+                if (t[i].IstZeichen("(")) tiefe++;
+                if (t[i].IstZeichen(")")) tiefe--;
+            }
+
+            return bis;
+        }
+
         /// <summary>Reads a possibly qualified name (dbo.Name, [Name]) and gives its last part.</summary>
         private static string LeseName(List<Token> t, ref int i)
         {
@@ -264,13 +278,7 @@ namespace System.Data.SqlClient
 
             if (t[i].Ist("IF"))
             {
-                int bedingungEnde = i + 1, tiefe = 0;
-                while (bedingungEnde < bis && !(tiefe == 0 && Anweisungsanfaenge.Any(t[bedingungEnde].Ist)))
-                {
-                    if (t[bedingungEnde].IstZeichen("(")) tiefe++;
-                    if (t[bedingungEnde].IstZeichen(")")) tiefe--;
-                    bedingungEnde++;
-                }
+                int bedingungEnde = AusserhalbVonKlammern(t, i + 1, bis, x => Anweisungsanfaenge.Any(x.Ist));
 
                 bool wahr = ausfuehren && Bedingung(t, i + 1, bedingungEnde, bereich);
                 int j = Anweisung(t, bedingungEnde, bis, bereich, wahr);
@@ -435,13 +443,7 @@ namespace System.Data.SqlClient
         /// <summary>SELECT @a = Ausdruck [, @b = Ausdruck] [FROM …]: the last row sets the variables.</summary>
         private void WeiseAusAbfrageZu(List<Token> t, int von, int bis, Bereich bereich)
         {
-            int fromIndex = von + 1, tiefe = 0;
-            while (fromIndex < bis && !(tiefe == 0 && t[fromIndex].Ist("FROM")))
-            {
-                if (t[fromIndex].IstZeichen("(")) tiefe++;
-                if (t[fromIndex].IstZeichen(")")) tiefe--;
-                fromIndex++;
-            }
+            int fromIndex = AusserhalbVonKlammern(t, von + 1, bis, x => x.Ist("FROM"));
 
             List<string> namen = new List<string>();
             StringBuilder sql = new StringBuilder("SELECT ");
