@@ -262,11 +262,13 @@ namespace PribeNex.Bibliothek
         {
             try
             {
-                var form = new CodeFragmentEditorForm(connectionString);
-                if (form.ShowDialog() == DialogResult.OK)
+                using (var form = new CodeFragmentEditorForm(connectionString))
                 {
-                    LoadCodeFragments();
-                    UpdateCodeFragmentsListBox();
+                    if (form.ShowDialog() == DialogResult.OK)
+                    {
+                        LoadCodeFragments();
+                        UpdateCodeFragmentsListBox();
+                    }
                 }
             }
             catch (Exception ex)
@@ -284,11 +286,13 @@ namespace PribeNex.Bibliothek
                     int index = codeFragmentsListBox.SelectedIndex;
                     if (index >= 0 && index < codeFragments.Count)
                     {
-                        var form = new CodeFragmentEditorForm(codeFragments[index], connectionString);
-                        if (form.ShowDialog() == DialogResult.OK)
+                        using (var form = new CodeFragmentEditorForm(codeFragments[index], connectionString))
                         {
-                            LoadCodeFragments();
-                            UpdateCodeFragmentsListBox();
+                            if (form.ShowDialog() == DialogResult.OK)
+                            {
+                                LoadCodeFragments();
+                                UpdateCodeFragmentsListBox();
+                            }
                         }
                     }
                     else
@@ -359,12 +363,14 @@ namespace PribeNex.Bibliothek
         public void RefreshAndOpenHtml()
         {
             LoadCodeFragments();
+            UpdateCodeFragmentsListBox();
             _exportManager.GenerateAndOpenHtml(codeFragments);
         }
 
         public void RefreshHtmlSilent()
         {
             LoadCodeFragments();
+            UpdateCodeFragmentsListBox();
             if (_exportManager.GenerateHtmlSilent(codeFragments))
             {
                 MessageBox.Show("HTML wurde erfolgreich aktualisiert!", "Erfolg",
