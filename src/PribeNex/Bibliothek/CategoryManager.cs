@@ -1,8 +1,9 @@
 /*
  * Reads and writes the Categories table through one SqlDatenbank built from the connection string,
- * and maps each result row into a Category. Every public method catches all exceptions and reports
- * failure as false, null or an empty list instead of throwing; only TryCreateCategory passes the
- * exception text back. Deleting only clears IsActive, and every read filters on IsActive = 1, so
+ * and maps each result row into a Category. GetAllActiveCategories throws its errors on to the
+ * caller; every other public method catches all exceptions and reports failure as false or null
+ * instead of throwing, and only TryCreateCategory passes the exception text back. Deleting only
+ * clears IsActive, and every read filters on IsActive = 1, so
  * deleted rows stay in the table and TryCreateCategory can bring them back by name. Text placed
  * into SQL strings has each single quote doubled before concatenation.
  */
@@ -38,8 +39,8 @@ namespace PribeNex.Bibliothek
                 var result = _sqlDatabase.ExecuteQuery(
                     "SELECT Id, Name, Description, CreatedDate, IsActive FROM Categories WHERE IsActive = 1 ORDER BY Name ASC");
 
-                // Each column is cast directly; if any cast throws, the catch below discards the
-                // whole result rather than skipping that one row.
+                // Each column is cast directly; if any cast throws, the whole result is lost rather
+                // than that one row skipped.
                 return result.Select(row => new Category
                 {
                     Id = (int)row["Id"],
@@ -51,8 +52,9 @@ namespace PribeNex.Bibliothek
             }
             catch (Exception)
             {
-                // An empty list here looks the same as a table with no active categories.
-                return new List<Category>();
+                // Thrown on: an empty list here would look the same as a table with no active
+                // categories.
+                throw;
             }
         }
 

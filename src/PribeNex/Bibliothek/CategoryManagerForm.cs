@@ -53,8 +53,6 @@ namespace PribeNex.Bibliothek
         {
             try
             {
-                // GetAllActiveCategories swallows its own errors and returns an empty list, so a
-                // database failure shows up as an empty list without any message box.
                 _categories = _categoryManager.GetAllActiveCategories();
                 RefreshListBox();
             }

@@ -105,9 +105,16 @@ namespace PribeNex.Bibliothek
 
             // The empty entry stands for "no category".
             comboBoxCategory.Items.Add(string.Empty);
-            foreach (Category category in _categoryManager.GetAllActiveCategories())
+            try
             {
-                comboBoxCategory.Items.Add(category.Name);
+                foreach (Category category in _categoryManager.GetAllActiveCategories())
+                {
+                    comboBoxCategory.Items.Add(category.Name);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Fehler beim Laden der Kategorien: " + ex.Message, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             comboBoxCategory.SelectedIndex = 0;
 
