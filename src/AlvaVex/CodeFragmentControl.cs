@@ -73,17 +73,19 @@ namespace AlvaVex
 
             miColor.Click += (sender, e) =>
             {
-                ColorDialog dlg = new ColorDialog();
-                if (dlg.ShowDialog() == DialogResult.OK)
+                using (ColorDialog dlg = new ColorDialog())
                 {
-                    // The colour is saved under the category name plus "Color", so all tiles of
-                    // one category share a single settings entry; a null Category yields just
-                    // "Color".
-                    this.CategoryColor = dlg.Color;
+                    if (dlg.ShowDialog() == DialogResult.OK)
+                    {
+                        // The colour is saved under the category name plus "Color", so all tiles of
+                        // one category share a single settings entry; a null Category yields just
+                        // "Color".
+                        this.CategoryColor = dlg.Color;
 
-                    // Persistieren in den Settings
-                    Properties.Settings.Default[this.Category + "Color"] = this.CategoryColor;
-                    Properties.Settings.Default.Save();
+                        // Persistieren in den Settings
+                        Properties.Settings.Default[this.Category + "Color"] = this.CategoryColor;
+                        Properties.Settings.Default.Save();
+                    }
                 }
             };
         }
