@@ -11,7 +11,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using AlvaVex;
-using PribeNex;
 
 namespace PribeNex.Bibliothek
 {

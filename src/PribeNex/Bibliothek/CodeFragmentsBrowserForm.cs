@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using PribeNex;
 
 namespace PribeNex.Bibliothek
 {
@@ -10,7 +9,7 @@ namespace PribeNex.Bibliothek
         private List<CodeFragment> codeFragments;
         private string connectionString = AlvaVex.DatabaseInitializer.ConnectionString;
 
-        private PribeNex.SqlDatenbank _sqlDatenbank;
+        private SqlDatenbank _sqlDatenbank;
 
         private AlvaVex.CodeFragmentExportManager _exportManager;
         private CategoryManager _categoryManager;
@@ -41,7 +40,7 @@ namespace PribeNex.Bibliothek
             InitializeComponent();
             codeFragments = new List<CodeFragment>();
 
-            _sqlDatenbank = new PribeNex.SqlDatenbank(connectionString);
+            _sqlDatenbank = new SqlDatenbank(connectionString);
 
             _exportManager = new AlvaVex.CodeFragmentExportManager(null);
 
