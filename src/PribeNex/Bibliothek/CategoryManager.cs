@@ -31,30 +31,22 @@ namespace PribeNex.Bibliothek
         /// </summary>
         public List<Category> GetAllActiveCategories()
         {
-            try
-            {
-                // Sorting by name here gives the form its alphabetical list, and the form relies
-                // on list positions following this order.
-                var result = _sqlDatabase.ExecuteQuery(
-                    "SELECT Id, Name, Description, CreatedDate, IsActive FROM Categories WHERE IsActive = 1 ORDER BY Name ASC");
+            // Sorting by name here gives the form its alphabetical list, and the form relies on
+            // list positions following this order. Errors are not caught: an empty list here would
+            // look the same as a table with no active categories.
+            var result = _sqlDatabase.ExecuteQuery(
+                "SELECT Id, Name, Description, CreatedDate, IsActive FROM Categories WHERE IsActive = 1 ORDER BY Name ASC");
 
-                // Each column is cast directly; if any cast throws, the whole result is lost rather
-                // than that one row skipped.
-                return result.Select(row => new Category
-                {
-                    Id = (int)row["Id"],
-                    Name = row["Name"].ToString(),
-                    Description = row["Description"]?.ToString() ?? "",
-                    CreatedDate = (DateTime)row["CreatedDate"],
-                    IsActive = (bool)row["IsActive"]
-                }).ToList();
-            }
-            catch (Exception)
+            // Each column is cast directly; if any cast throws, the whole result is lost rather
+            // than that one row skipped.
+            return result.Select(row => new Category
             {
-                // Thrown on: an empty list here would look the same as a table with no active
-                // categories.
-                throw;
-            }
+                Id = (int)row["Id"],
+                Name = row["Name"].ToString(),
+                Description = row["Description"]?.ToString() ?? "",
+                CreatedDate = (DateTime)row["CreatedDate"],
+                IsActive = (bool)row["IsActive"]
+            }).ToList();
         }
 
         /// <summary>
