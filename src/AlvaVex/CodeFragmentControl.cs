@@ -150,7 +150,7 @@ namespace AlvaVex
             titleLabel.ForeColor = DesignSystem.TEXT_PRIMARY;
 
             // Padding
-            this.Padding = new Padding(8);
+            this.Padding = new Padding(DesignSystem.SPACING_SMALL);
 
             // Border (stabiler Border Style)
             this.BorderStyle = BorderStyle.FixedSingle;
