@@ -1,5 +1,5 @@
 /*
- * Job 12: installed browsers are recognised by their keys under HKLM (Mono's registry here).
+ * Installed browsers are recognised by their keys under HKLM (Mono's registry here).
  */
 using System;
 using Microsoft.Win32;

@@ -1,5 +1,5 @@
 /*
- * Job 2: the database setup on the first start, on the SQL Server stand-in: finding the instance,
+ * The database setup on the first start, on the SQL Server stand-in: finding the instance,
  * creating database, tables, procedure and sample data once, remembering the connection, asking
  * for a server when none answers, and the administrator script on a permission error.
  */

@@ -1,5 +1,5 @@
 /*
- * Job 10: the settings dialog's output folder and SQL Server instance.
+ * The settings dialog's output folder and SQL Server instance.
  */
 using System.IO;
 using System.Linq;

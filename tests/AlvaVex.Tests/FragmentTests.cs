@@ -1,5 +1,5 @@
 /*
- * Jobs 3 to 6: browsing, adding, editing and deleting fragments in the main window, with the
+ * Browsing, adding, editing and deleting fragments in the main window, with the
  * editor and the message boxes answered as a user would.
  */
 using System;

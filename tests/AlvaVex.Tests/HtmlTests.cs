@@ -1,5 +1,5 @@
 /*
- * Jobs 8 and 9: the HTML page of all fragments, written silently on start and after the settings,
+ * The HTML page of all fragments, written silently on start and after the settings,
  * on request with a message, and before it is handed to the browser; and what the page holds.
  */
 using System;

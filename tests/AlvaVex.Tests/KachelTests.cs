@@ -1,5 +1,5 @@
 /*
- * Job 11: the fragment tile on a form that holds it: title and tooltip, the drag threshold, and
+ * The fragment tile on a form that holds it: title and tooltip, the drag threshold, and
  * the colour stored per category in the settings.
  */
 using System;

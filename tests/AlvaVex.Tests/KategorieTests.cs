@@ -1,5 +1,5 @@
 /*
- * Job 7: managing categories through CategoryManager on the SQL Server stand-in, and the form's
+ * Managing categories through CategoryManager on the SQL Server stand-in, and the form's
  * reset button.
  */
 using System.Linq;

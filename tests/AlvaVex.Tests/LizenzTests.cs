@@ -1,5 +1,5 @@
 /*
- * Job 1: the licence check at start, against the licence server stand-in, which refuses
+ * The licence check at start, against the licence server stand-in, which refuses
  * everything, and with no server at all; and the dialog's views.
  */
 using System;
